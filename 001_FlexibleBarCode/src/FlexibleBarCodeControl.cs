@@ -18,6 +18,7 @@ namespace FlexibleBarCode
 
         public FlexibleBarCodeControl(string InputrData, bool textShow, BarcodeFormat CodeType)
         {
+            InitializeComponent();
             Size = new Size(100, 50);
             BorderStyle = BorderStyle.None;
             showtext = textShow;
@@ -187,8 +188,10 @@ namespace FlexibleBarCode
             // this gives the control a 3px empty offset around the entire picturebox
             // for ease of placement
             Margin = new Padding(3, 3, 3, 3);
-            // Handles are created and added as children after Image is set. They start hidden.
+            // Handles are created and added as children after Image is set. They start hidden, placed
+            // once here since Size above is PictureBox's default and so no change.
             InitResizeHandles();
+            OnSizeChanged(System.EventArgs.Empty);
             SetMoveFunction();
 
 

@@ -43,6 +43,9 @@ namespace FlexibleQRCode
         #endregion
         public FlexibleQRCodeControl(string InputData, float fontsize, bool showtext)
         {
+            // The handles must be created before the first size change so that OnSizeChanged can
+            // position them.
+            InitResizeHandles();
             this.Size = new Size(100, 100);
             BorderStyle = System.Windows.Forms.BorderStyle.None;
             this.Margin = new System.Windows.Forms.Padding(0, 0, 0, 0);
@@ -55,9 +58,6 @@ namespace FlexibleQRCode
             inputstr = InputData;
             inputsize = fontsize;
             textshowl = showtext;
-            // The handles must be created before the first size change so that OnSizeChanged can
-            // position them.
-            InitResizeHandles();
             SetMoveFunction();
             QRcodeImage = GenerateQRMethod(InputData, fontsize, showtext);
             // StretchImage, set above, scales this fixed bitmap to whatever size the control is
@@ -130,7 +130,7 @@ namespace FlexibleQRCode
 
         }
 
-        protected virtual void OnLeave(EventArgs e)
+        protected override void OnLeave(EventArgs e)
         {
             base.OnLeave(e);
             this.HideResizeHandles();
