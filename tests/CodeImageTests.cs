@@ -21,7 +21,7 @@ namespace FlexibleControls.Tests
         };
         public static object[][] BarCodes => Codes;
 
-        static string Decode(Bitmap image, BarcodeFormat format)
+        internal static string Decode(Bitmap image, BarcodeFormat format)
         {
             var reader = new BarcodeReader
             {

@@ -48,7 +48,7 @@ namespace FlexibleControls.Tests
             typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, new object[] { e });
         }
 
-        static void Mouse(Control target, string method, MouseButtons button, int x, int y)
+        internal static void Mouse(Control target, string method, MouseButtons button, int x, int y)
         {
             Raise(target, method, new MouseEventArgs(button, 1, x, y, 0));
         }
