@@ -9,7 +9,7 @@ namespace FlexibleControls.Tests
 {
     public class CodeImageTests
     {
-        static readonly object[][] Codes =
+        public static readonly object[][] BarCodes =
         {
             new object[] { BarcodeFormat.CODE_128, "ABC-123" },
             new object[] { BarcodeFormat.CODE_39, "ABC123" },
@@ -19,13 +19,12 @@ namespace FlexibleControls.Tests
             new object[] { BarcodeFormat.UPC_A, "036000291452" },
             new object[] { BarcodeFormat.UPC_E, "01234565" },
         };
-        public static object[][] BarCodes => Codes;
 
         internal static string Decode(Bitmap image, BarcodeFormat format)
         {
             var reader = new BarcodeReader
             {
-                Options = new DecodingOptions { PossibleFormats = new[] { format }, TryHarder = true, PureBarcode = false }
+                Options = new DecodingOptions { PossibleFormats = new[] { format }, TryHarder = true }
             };
             return reader.Decode(image)?.Text;
         }
