@@ -69,10 +69,10 @@ namespace FlexibleControls.Tests
             Assert.Equal(data, Decode(Padded(control.Image), format));
         }
 
-        [Fact]
-        public void BareBarcodeOfAnUnlistedFormatLeavesImageUnset()
+        [Theory, InlineData(false), InlineData(true)]
+        public void BarcodeOfAnUnlistedFormatLeavesImageUnset(bool textShow)
         {
-            Assert.Null(new FlexibleBarCodeControl("12345", false, BarcodeFormat.ITF).Image);
+            Assert.Null(new FlexibleBarCodeControl("12345", textShow, BarcodeFormat.ITF).Image);
         }
 
         [Fact]

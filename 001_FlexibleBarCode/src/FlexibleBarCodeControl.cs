@@ -29,30 +29,32 @@ namespace FlexibleBarCode
                 // 40x50 is the requested barcode area with a 10-pixel margin. whiteSpaceHeight
                 // adds 20 blank pixels below it, and that strip is where the caption is drawn.
                 Bitmap barCodeImage = GenerateBarcodeWithWhiteSpace(InputrData, 40, 50, whiteSpaceHeight,codetype);
-                using (Graphics graphics = Graphics.FromImage(barCodeImage))
-                {
-                    using (Font font = new Font(FontFamily.GenericSansSerif, 15))
+                // A format not handled there gives no bitmap, so Image stays unset, as without text.
+                if (barCodeImage != null)
+                    using (Graphics graphics = Graphics.FromImage(barCodeImage))
                     {
-                        using (SolidBrush brush = new SolidBrush(Color.Black))
+                        using (Font font = new Font(FontFamily.GenericSansSerif, 15))
                         {
-                            using (StringFormat format = new StringFormat { Alignment = StringAlignment.Center })
+                            using (SolidBrush brush = new SolidBrush(Color.Black))
                             {
-                                // Define the rectangle where the text will be drawn
-                                int x = 5; // X position of the text box
-                                // This matches whiteSpaceHeight, so the text box covers exactly
-                                // the blank strip under the bars. Example: a 70-pixel-high bitmap
-                                // puts the text at y = 50.
-                                int height = 20; // Text height
-                                // Inset 5 pixels on both sides: width is the bitmap width minus
-                                // 10, with the text centered.
-                                RectangleF textBox = new RectangleF(x, barCodeImage.Height - height, barCodeImage.Width - 2 * x, height);
+                                using (StringFormat format = new StringFormat { Alignment = StringAlignment.Center })
+                                {
+                                    // Define the rectangle where the text will be drawn
+                                    int x = 5; // X position of the text box
+                                    // This matches whiteSpaceHeight, so the text box covers exactly
+                                    // the blank strip under the bars. Example: a 70-pixel-high bitmap
+                                    // puts the text at y = 50.
+                                    int height = 20; // Text height
+                                    // Inset 5 pixels on both sides: width is the bitmap width minus
+                                    // 10, with the text centered.
+                                    RectangleF textBox = new RectangleF(x, barCodeImage.Height - height, barCodeImage.Width - 2 * x, height);
 
-                                // Draw the text within the specified rectangle
-                                graphics.DrawString(InputrData, font, brush, textBox, format);
+                                    // Draw the text within the specified rectangle
+                                    graphics.DrawString(InputrData, font, brush, textBox, format);
+                                }
                             }
                         }
                     }
-                }
                 // Set the Image property of the PictureBox
                 this.Image = barCodeImage;
             }
@@ -236,6 +238,7 @@ namespace FlexibleBarCode
                     graphics.DrawImage(barcodeBitmap, 0, 0);
                 }
 
+                barcodeBitmap.Dispose();
                 BarCodeImagespace = bitmapWithWhiteSpace;
             }
 
@@ -271,6 +274,7 @@ namespace FlexibleBarCode
                     graphics.DrawImage(barcodeBitmap, 0, 0);
                 }
 
+                barcodeBitmap.Dispose();
                 BarCodeImagespace = bitmapWithWhiteSpace;
             }
 
@@ -306,6 +310,7 @@ namespace FlexibleBarCode
                     graphics.DrawImage(barcodeBitmap, 0, 0);
                 }
 
+                barcodeBitmap.Dispose();
                 BarCodeImagespace = bitmapWithWhiteSpace;
             }
 
@@ -341,6 +346,7 @@ namespace FlexibleBarCode
                     graphics.DrawImage(barcodeBitmap, 0, 0);
                 }
 
+                barcodeBitmap.Dispose();
                 BarCodeImagespace = bitmapWithWhiteSpace;
             }
 
@@ -376,6 +382,7 @@ namespace FlexibleBarCode
                     graphics.DrawImage(barcodeBitmap, 0, 0);
                 }
 
+                barcodeBitmap.Dispose();
                 BarCodeImagespace = bitmapWithWhiteSpace;
             }
 
@@ -411,6 +418,7 @@ namespace FlexibleBarCode
                     graphics.DrawImage(barcodeBitmap, 0, 0);
                 }
 
+                barcodeBitmap.Dispose();
                 BarCodeImagespace = bitmapWithWhiteSpace;
             }
 
@@ -446,6 +454,7 @@ namespace FlexibleBarCode
                     graphics.DrawImage(barcodeBitmap, 0, 0);
                 }
 
+                barcodeBitmap.Dispose();
                 BarCodeImagespace = bitmapWithWhiteSpace;
             }
 
@@ -717,11 +726,10 @@ namespace FlexibleBarCode
 
                         break;
                     // For east and south handles, e.X/e.Y are relative to the handle label, not
-                    // the control. Each mouse move adds the pointer's offset inside the handle to
-                    // the current size, so growth is incremental per event rather than measured
-                    // from pointStart.
+                    // the control. Each mouse move adds the pointer's shift from the grab point
+                    // (pointStart) to the current size, so growth is incremental per event.
                     case "lbSE":
-                        ctlSize = new Size(this.Width + deltaX, this.Height + deltaY);
+                        ctlSize = new Size(this.Width + deltaX - pointStart.X, this.Height + deltaY - pointStart.Y);
                         break;
                     // North-side handles keep the original bottom edge fixed: height shrinks by
                     // the amount Top moved down since the drag started.
@@ -730,20 +738,20 @@ namespace FlexibleBarCode
                         ctlSize = new Size(this.Width, oriSize.Height - (ctlLocY - oriLabelLocation.Y));
                         break;
                     case "lbS":
-                        ctlSize = new Size(this.Width, this.Height + deltaY);
+                        ctlSize = new Size(this.Width, this.Height + deltaY - pointStart.Y);
                         break;
                     case "lbNE":
                         ctlLocY = System.Math.Max(0, e.Y + this.Top - pointStart.Y);
-                        ctlSize = new Size(this.Width + deltaX, oriSize.Height - (ctlLocY - oriLabelLocation.Y));
+                        ctlSize = new Size(this.Width + deltaX - pointStart.X, oriSize.Height - (ctlLocY - oriLabelLocation.Y));
                         break;
                     // West-side handles keep the original right edge fixed, the same way lbNW does
                     // for width.
                     case "lbSW":
                         ctlLocX = System.Math.Max(0, e.X + this.Left - pointStart.X);
-                        ctlSize = new Size(oriSize.Width - (ctlLocX - oriLabelLocation.X), this.Height + deltaY);
+                        ctlSize = new Size(oriSize.Width - (ctlLocX - oriLabelLocation.X), this.Height + deltaY - pointStart.Y);
                         break;
                     case "lbE":
-                        ctlSize = new Size(this.Width + deltaX, this.Height);
+                        ctlSize = new Size(this.Width + deltaX - pointStart.X, this.Height);
                         break;
                     case "lbW":
                         ctlLocX = System.Math.Max(0, e.X + this.Left - pointStart.X);

@@ -86,6 +86,7 @@ namespace FlexibleQRCode
             {
                 g.DrawImage(barcodeImage, 0, 0);
             }
+            barcodeImage.Dispose();
             return qrCodeWithWhiteSpaceBitmap;
         }
         //QR Generator + text
@@ -356,28 +357,28 @@ namespace FlexibleQRCode
                         size = new Size(oriSize.Width - (newLeft - oriLabelLocation.X), oriSize.Height - (newTop - oriLabelLocation.Y));
                         break;
                     case "lbSE":
-                        // On the south and east sides, the mouse position relative to the handle
-                        // is added to the current size. The resize therefore grows with each move
-                        // event rather than from the size at mouse-down.
-                        size = new Size(this.Width + curX, this.Height + curY);
+                        // On the south and east sides, the mouse's shift from the grab point in the
+                        // handle is added to the current size. The resize therefore grows with each
+                        // move event rather than from the size at mouse-down.
+                        size = new Size(this.Width + curX - pointStart.X, this.Height + curY - pointStart.Y);
                         break;
                     case "lbN":
                         newTop = Math.Max(0, curY + this.Top - pointStart.Y);
                         size = new Size(this.Width, oriSize.Height - (newTop - oriLabelLocation.Y));
                         break;
                     case "lbS":
-                        size = new Size(this.Width, this.Height + curY);
+                        size = new Size(this.Width, this.Height + curY - pointStart.Y);
                         break;
                     case "lbNE":
                         newTop = Math.Max(0, curY + this.Top - pointStart.Y);
-                        size = new Size(this.Width + curX, oriSize.Height - (newTop - oriLabelLocation.Y));
+                        size = new Size(this.Width + curX - pointStart.X, oriSize.Height - (newTop - oriLabelLocation.Y));
                         break;
                     case "lbSW":
                         newLeft = Math.Max(0, curX + this.Left - pointStart.X);
-                        size = new Size(oriSize.Width - (newLeft - oriLabelLocation.X), this.Height + curY);
+                        size = new Size(oriSize.Width - (newLeft - oriLabelLocation.X), this.Height + curY - pointStart.Y);
                         break;
                     case "lbE":
-                        size = new Size(this.Width + curX, this.Height);
+                        size = new Size(this.Width + curX - pointStart.X, this.Height);
                         break;
                     case "lbW":
                         newLeft = Math.Max(0, curX + this.Left - pointStart.X);
@@ -422,8 +423,9 @@ namespace FlexibleQRCode
                 this.MaximumSize = size;
                 this.MinimumSize = size;
                 this.Size = size;
-                // A handler is added on every move event while resizing, so the same handler piles
-                // up many times over.
+                // Removed before it is added, so the handler stays subscribed once however many
+                // move events a resize takes.
+                this.SizeChanged -= QRCodeScan_SizeChanged;
                 this.SizeChanged += QRCodeScan_SizeChanged;
             }
         }
