@@ -707,8 +707,8 @@ namespace FlexibleBarCode
                 Size ctlSize = this.Size;
                 int ctlLocX = this.Left;
                 int ctlLocY = this.Top;
-                int deltaX = e.X;
-                int deltaY = e.Y;
+                int deltaX = e.X - pointStart.X;
+                int deltaY = e.Y - pointStart.Y;
                 // The case names must match the Name strings given in InitResizeHandles. An
                 // unmatched name leaves size and location unchanged, apart from the clamps below.
                 switch (labelName)
@@ -729,7 +729,7 @@ namespace FlexibleBarCode
                     // the control. Each mouse move adds the pointer's shift from the grab point
                     // (pointStart) to the current size, so growth is incremental per event.
                     case "lbSE":
-                        ctlSize = new Size(this.Width + deltaX - pointStart.X, this.Height + deltaY - pointStart.Y);
+                        ctlSize = new Size(this.Width + deltaX, this.Height + deltaY);
                         break;
                     // North-side handles keep the original bottom edge fixed: height shrinks by
                     // the amount Top moved down since the drag started.
@@ -738,20 +738,20 @@ namespace FlexibleBarCode
                         ctlSize = new Size(this.Width, oriSize.Height - (ctlLocY - oriLabelLocation.Y));
                         break;
                     case "lbS":
-                        ctlSize = new Size(this.Width, this.Height + deltaY - pointStart.Y);
+                        ctlSize = new Size(this.Width, this.Height + deltaY);
                         break;
                     case "lbNE":
                         ctlLocY = System.Math.Max(0, e.Y + this.Top - pointStart.Y);
-                        ctlSize = new Size(this.Width + deltaX - pointStart.X, oriSize.Height - (ctlLocY - oriLabelLocation.Y));
+                        ctlSize = new Size(this.Width + deltaX, oriSize.Height - (ctlLocY - oriLabelLocation.Y));
                         break;
                     // West-side handles keep the original right edge fixed, the same way lbNW does
                     // for width.
                     case "lbSW":
                         ctlLocX = System.Math.Max(0, e.X + this.Left - pointStart.X);
-                        ctlSize = new Size(oriSize.Width - (ctlLocX - oriLabelLocation.X), this.Height + deltaY - pointStart.Y);
+                        ctlSize = new Size(oriSize.Width - (ctlLocX - oriLabelLocation.X), this.Height + deltaY);
                         break;
                     case "lbE":
-                        ctlSize = new Size(this.Width + deltaX - pointStart.X, this.Height);
+                        ctlSize = new Size(this.Width + deltaX, this.Height);
                         break;
                     case "lbW":
                         ctlLocX = System.Math.Max(0, e.X + this.Left - pointStart.X);
