@@ -16,19 +16,19 @@ namespace FlexibleBarCode
         private Bitmap BarCodeImagespace;
         private int whiteSpaceHeight = 20;
 
-        public FlexibleBarCodeControl(string InputrData, bool textShow, BarcodeFormat CodeType)
+        public FlexibleBarCodeControl(string InputData, bool textShow, BarcodeFormat CodeType)
         {
             InitializeComponent();
             Size = new Size(100, 50);
             BorderStyle = BorderStyle.None;
             showtext = textShow;
-            DataBarCode = InputrData;
+            DataBarCode = InputData;
             codetype = CodeType;
             if (textShow)
             {
                 // 40x50 is the requested barcode area with a 10-pixel margin. whiteSpaceHeight
                 // adds 20 blank pixels below it, and that strip is where the caption is drawn.
-                Bitmap barCodeImage = GenerateBarcodeWithWhiteSpace(InputrData, 40, 50, whiteSpaceHeight,codetype);
+                Bitmap barCodeImage = GenerateBarcodeWithWhiteSpace(InputData, 40, 50, whiteSpaceHeight,codetype);
                 // A format not handled there gives no bitmap, so Image stays unset, as without text.
                 if (barCodeImage != null)
                     using (Graphics graphics = Graphics.FromImage(barCodeImage))
@@ -50,7 +50,7 @@ namespace FlexibleBarCode
                                     RectangleF textBox = new RectangleF(x, barCodeImage.Height - height, barCodeImage.Width - 2 * x, height);
 
                                     // Draw the text within the specified rectangle
-                                    graphics.DrawString(InputrData, font, brush, textBox, format);
+                                    graphics.DrawString(InputData, font, brush, textBox, format);
                                 }
                             }
                         }

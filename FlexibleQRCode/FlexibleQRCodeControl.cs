@@ -14,8 +14,8 @@ namespace FlexibleQRCode
     {
         string inputstr;
         float inputsize;
-        bool flagdot = false;
-        bool textshowl;
+        bool handlesShown = false;
+        bool textShow;
         public bool ActiveQRControlon = false;
         Bitmap QRcodeImage;
 
@@ -57,7 +57,7 @@ namespace FlexibleQRCode
              | AnchorStyles.Right);
             inputstr = InputData;
             inputsize = fontsize;
-            textshowl = showtext;
+            textShow = showtext;
             SetMoveFunction();
             QRcodeImage = GenerateQRMethod(InputData, fontsize, showtext);
             // StretchImage, set above, scales this fixed bitmap to whatever size the control is
@@ -425,11 +425,11 @@ namespace FlexibleQRCode
                 this.Size = size;
                 // Removed before it is added, so the handler stays subscribed once however many
                 // move events a resize takes.
-                this.SizeChanged -= QRCodeScan_SizeChanged;
-                this.SizeChanged += QRCodeScan_SizeChanged;
+                this.SizeChanged -= FlexibleQRCodeControl_SizeChanged;
+                this.SizeChanged += FlexibleQRCodeControl_SizeChanged;
             }
         }
-        private void QRCodeScan_SizeChanged(object sender, EventArgs e)
+        private void FlexibleQRCodeControl_SizeChanged(object sender, EventArgs e)
         {
             this.SizeMode = PictureBoxSizeMode.StretchImage;
         }
@@ -443,7 +443,7 @@ namespace FlexibleQRCode
             this.lbS.Visible = true;
             this.lbSW.Visible = true;
             this.lbW.Visible = true;
-            this.flagdot = true;
+            this.handlesShown = true;
         }
         public void HideResizeHandles()
         {
@@ -455,7 +455,7 @@ namespace FlexibleQRCode
             this.lbS.Visible = false;
             this.lbSW.Visible = false;
             this.lbW.Visible = false;
-            this.flagdot = false;
+            this.handlesShown = false;
         }
     }
 }
