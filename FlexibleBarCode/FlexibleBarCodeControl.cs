@@ -58,7 +58,7 @@ namespace FlexibleBarCode
                 // Set the Image property of the PictureBox
                 this.Image = barCodeImage;
             }
-            else if (!(textShow))
+            else
             {
                 // The no-text images use a 1-pixel margin and no extra strip, so the bars fill
                 // more of the bitmap. A format not listed here leaves Image unset.
@@ -76,8 +76,7 @@ namespace FlexibleBarCode
                         }
                     };
 
-                    Bitmap barcodeBitmap = writer.Write(DataBarCode);
-                    this.Image = barcodeBitmap;
+                    this.Image = writer.Write(DataBarCode);
                 }
                 else if(codetype == BarcodeFormat.CODE_39)
                 {
@@ -93,8 +92,7 @@ namespace FlexibleBarCode
                         }
                     };
 
-                    Bitmap barcodeBitmap = writer.Write(DataBarCode);
-                    this.Image = barcodeBitmap;
+                    this.Image = writer.Write(DataBarCode);
                 }
                 else if (codetype == BarcodeFormat.CODE_93)
                 {
@@ -110,8 +108,7 @@ namespace FlexibleBarCode
                         }
                     };
 
-                    Bitmap barcodeBitmap = writer.Write(DataBarCode);
-                    this.Image = barcodeBitmap;
+                    this.Image = writer.Write(DataBarCode);
                 }
                 else if (codetype == BarcodeFormat.EAN_13)
                 {
@@ -127,8 +124,7 @@ namespace FlexibleBarCode
                         }
                     };
 
-                    Bitmap barcodeBitmap = writer.Write(DataBarCode);
-                    this.Image = barcodeBitmap;
+                    this.Image = writer.Write(DataBarCode);
                 }
                 else if (codetype == BarcodeFormat.EAN_8)
                 {
@@ -144,8 +140,7 @@ namespace FlexibleBarCode
                         }
                     };
 
-                    Bitmap barcodeBitmap = writer.Write(DataBarCode);
-                    this.Image = barcodeBitmap;
+                    this.Image = writer.Write(DataBarCode);
                 }
                 else if (codetype == BarcodeFormat.UPC_A)
                 {
@@ -161,8 +156,7 @@ namespace FlexibleBarCode
                         }
                     };
 
-                    Bitmap barcodeBitmap = writer.Write(DataBarCode);
-                    this.Image = barcodeBitmap;
+                    this.Image = writer.Write(DataBarCode);
                 }
                 else if (codetype == BarcodeFormat.UPC_E)
                 {
@@ -178,8 +172,7 @@ namespace FlexibleBarCode
                         }
                     };
 
-                    Bitmap barcodeBitmap = writer.Write(DataBarCode);
-                    this.Image = barcodeBitmap;
+                    this.Image = writer.Write(DataBarCode);
                 }
             }
 

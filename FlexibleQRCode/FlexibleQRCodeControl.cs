@@ -50,7 +50,7 @@ namespace FlexibleQRCode
             BorderStyle = System.Windows.Forms.BorderStyle.None;
             this.Margin = new System.Windows.Forms.Padding(0, 0, 0, 0);
             this.SizeMode = PictureBoxSizeMode.StretchImage;
-            this.BackColor = this.BackColor = System.Drawing.SystemColors.HighlightText;
+            this.BackColor = System.Drawing.SystemColors.HighlightText;
             this.Anchor
              = (((AnchorStyles.Top | AnchorStyles.Bottom)
              | AnchorStyles.Left)
@@ -292,9 +292,7 @@ namespace FlexibleQRCode
         {
             // The cursor shape is chosen by the handle's Name. That name must match the strings
             // set in InitResizeHandles and tested in label_MouseMove.
-            string name = ((System.Windows.Forms.Label)sender).Name;
-
-            switch (name)
+            switch (((System.Windows.Forms.Label)sender).Name)
             {
                 case "lbNW": this.Cursor = Cursors.SizeNWSE; break;
                 case "lbN": this.Cursor = Cursors.SizeNS; break;
@@ -335,21 +333,17 @@ namespace FlexibleQRCode
             if (isOnResize)
             {
                 Size size = this.Size;
-                Point destPoint = Point.Empty;
 
                 int newLeft = this.Left;
                 int newTop = this.Top;
-
-                int curX = e.X;
-                int curY = e.Y;
 
                 switch (labelName)
                 {
                     case "lbNW":
                         // Left and Top are clamped at 0, so the control cannot be dragged past the
                         // parent's top-left corner.
-                        newLeft = Math.Max(0, curX + this.Left - pointStart.X);
-                        newTop = Math.Max(0, curY + this.Top - pointStart.Y);
+                        newLeft = Math.Max(0, e.X + this.Left - pointStart.X);
+                        newTop = Math.Max(0, e.Y + this.Top - pointStart.Y);
                         // Width and height grow by however far the new top-left edge moved from
                         // the handle's location at mouse-down, measured in parent coordinates. For
                         // example, an original width of 100 with the handle at X 50 and a new left
@@ -360,28 +354,28 @@ namespace FlexibleQRCode
                         // On the south and east sides, the mouse's shift from the grab point in the
                         // handle is added to the current size. The resize therefore grows with each
                         // move event rather than from the size at mouse-down.
-                        size = new Size(this.Width + curX - pointStart.X, this.Height + curY - pointStart.Y);
+                        size = new Size(this.Width + e.X - pointStart.X, this.Height + e.Y - pointStart.Y);
                         break;
                     case "lbN":
-                        newTop = Math.Max(0, curY + this.Top - pointStart.Y);
+                        newTop = Math.Max(0, e.Y + this.Top - pointStart.Y);
                         size = new Size(this.Width, oriSize.Height - (newTop - oriLabelLocation.Y));
                         break;
                     case "lbS":
-                        size = new Size(this.Width, this.Height + curY - pointStart.Y);
+                        size = new Size(this.Width, this.Height + e.Y - pointStart.Y);
                         break;
                     case "lbNE":
-                        newTop = Math.Max(0, curY + this.Top - pointStart.Y);
-                        size = new Size(this.Width + curX - pointStart.X, oriSize.Height - (newTop - oriLabelLocation.Y));
+                        newTop = Math.Max(0, e.Y + this.Top - pointStart.Y);
+                        size = new Size(this.Width + e.X - pointStart.X, oriSize.Height - (newTop - oriLabelLocation.Y));
                         break;
                     case "lbSW":
-                        newLeft = Math.Max(0, curX + this.Left - pointStart.X);
-                        size = new Size(oriSize.Width - (newLeft - oriLabelLocation.X), this.Height + curY - pointStart.Y);
+                        newLeft = Math.Max(0, e.X + this.Left - pointStart.X);
+                        size = new Size(oriSize.Width - (newLeft - oriLabelLocation.X), this.Height + e.Y - pointStart.Y);
                         break;
                     case "lbE":
-                        size = new Size(this.Width + curX - pointStart.X, this.Height);
+                        size = new Size(this.Width + e.X - pointStart.X, this.Height);
                         break;
                     case "lbW":
-                        newLeft = Math.Max(0, curX + this.Left - pointStart.X);
+                        newLeft = Math.Max(0, e.X + this.Left - pointStart.X);
                         size = new Size(oriSize.Width - (newLeft - oriLabelLocation.X), this.Height);
                         break;
                     default:
