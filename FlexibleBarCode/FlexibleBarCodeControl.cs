@@ -41,13 +41,12 @@ namespace FlexibleBarCode
                                 {
                                     // Define the rectangle where the text will be drawn
                                     int x = 5; // X position of the text box
-                                    // This matches whiteSpaceHeight, so the text box covers exactly
-                                    // the blank strip under the bars. Example: a 70-pixel-high bitmap
-                                    // puts the text at y = 50.
-                                    int height = 20; // Text height
+                                    // The text box is whiteSpaceHeight high, so it covers exactly the
+                                    // blank strip under the bars. Example: a 70-pixel-high bitmap puts
+                                    // the text at y = 50.
                                     // Inset 5 pixels on both sides: width is the bitmap width minus
                                     // 10, with the text centered.
-                                    RectangleF textBox = new RectangleF(x, barCodeImage.Height - height, barCodeImage.Width - 2 * x, height);
+                                    RectangleF textBox = new RectangleF(x, barCodeImage.Height - whiteSpaceHeight, barCodeImage.Width - 2 * x, whiteSpaceHeight);
 
                                     // Draw the text within the specified rectangle
                                     graphics.DrawString(InputData, font, brush, textBox, format);
